@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BuyButton : MonoBehaviour {
+    public List<int> choosedItems = new List<int>();
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Collecting : MonoBehaviour {
+
+	void Awake () {
+	}
+
+	void Show () {
+		GetComponent<Animator>().Rebind();
+	}
+}

@@ -1,0 +1,84 @@
+using UnityEngine;
+using System.Security.Cryptography;
+using System.Text;
+
+public static class Cryptography
+{
+    private static byte[] PRSAKeyInfo;
+    private static byte[] ORSAKeyInfo;
+
+    public static void GenerateKey()
+    {
+        UnicodeEncoding ByteConverter = new UnicodeEncoding();
+        RSACryptoServiceProvider RSA = new RSACryptoServiceProvider(2048);
+        ORSAKeyInfo = RSA.ExportCspBlob(false);
+        PRSAKeyInfo = RSA.ExportCspBlob(true);
+    }
+
+    public static byte[] TryEncrypt(string data, bool DoOAEPPadding)
+    {
+        UnicodeEncoding ByteConverter = new UnicodeEncoding();
+        byte[] DataToEncrypt = ByteConverter.GetBytes(data);
+        var encryptedData = Encrypt(DataToEncrypt, ORSAKeyInfo, DoOAEPPadding);
+        return encryptedData;
+    }
+
+    public static string TryDecrypt(byte[] data, bool DoOAEPPadding)
+    {
+        var decryptedData = Decrypt(data, PRSAKeyInfo, DoOAEPPadding);
+        return decryptedData;
+    }
+
+    static byte[] Encrypt(byte[] dataToEncrypt, byte[] RSAKey, bool DoOAEPPadding)
+    {
+        try
+        {
+            byte[] encryptedData;
+            //Create a new instance of RSACryptoServiceProvider.
+            using (RSACryptoServiceProvider RSA = new RSACryptoServiceProvider(2048))
+            {
+
+                //Import the RSA Key information. This only needs
+                //toinclude the public key information.
+                RSA.ImportCspBlob(RSAKey);
+
+                //Encrypt the passed byte array and specify OAEP padding.  
+                //OAEP padding is only available on Microsoft Windows XP or
+                //later.  
+                encryptedData = RSA.Encrypt(dataToEncrypt, DoOAEPPadding);
+            }
+            return encryptedData;
+        }
+        catch (CryptographicException)
+        {
+            return null;
+        }
+
+    }
+    static string Decrypt(byte[] dataToDecrypt, byte[] RSAKey, bool DoOAEPPadding)
+    {
+        try
+        {
+            byte[] decryptedData;
+            //Create a new instance of RSACryptoServiceProvider.
+            using (RSACryptoServiceProvider RSA = new RSACryptoServiceProvider(2048))
+            {
+                //Import the RSA Key information. This needs
+                //to include the private key information.
+                RSA.ImportCspBlob(RSAKey);
+
+                //Decrypt the passed byte array and specify OAEP padding.  
+                //OAEP padding is only available on Microsoft Windows XP or
+                //later.  
+                decryptedData = RSA.Decrypt(dataToDecrypt, DoOAEPPadding);
+            }
+            UnicodeEncoding ByteConverter = new UnicodeEncoding();
+            return ByteConverter.GetString(decryptedData);
+        }
+        catch (CryptographicException)
+        {
+            return null;
+        }
+
+    }
+}

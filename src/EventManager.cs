@@ -1,0 +1,5 @@
+using UnityEngine; 
+using Bolt;
+
+public class EventManager : MonoBehaviour {
+}
