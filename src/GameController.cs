@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GameController : MonoBehaviour
+{
+	public int money;
+
+	public void AddMoney(int count)
+	{
+		money += count;
+	}
+}

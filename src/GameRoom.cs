@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// A match of two players.
+/// </summary>
+public class GameRoom
+{
+	public int roomId;
+	public string gameToken;
+	public List<PlayerObject> players = new List<PlayerObject>();
+	public BoltEntity ball;
+	public BoltEntity leftGate;
+	public BoltEntity rightGate;
+	public Bonus1 notUsedBonus;
+	public bool ready;
+	public bool closed;
+	public bool ended;
+}

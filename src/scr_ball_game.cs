@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class scr_ball_game : MonoBehaviour
+{
+	public GameRoom room;
+}
