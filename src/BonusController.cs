@@ -60,7 +60,7 @@ public class BonusController : Bolt.GlobalEventListener
 
 		actions.Add(Bonus.BonusType.Clone, null);
 
-		actions.Add(Bonus.BonusType.Mixed, null);
+		actions.Add(Bonus.BonusType.Mixed, Mixed);
 
 		actions.Add(Bonus.BonusType.PowerKick, PowerKick);
 
@@ -324,7 +324,7 @@ public class BonusController : Bolt.GlobalEventListener
 		PlayersRegistry.FindRoomByPlayer(player).players.Find(plr => plr.connection != player.connection).player.GetState<IPlayersState>().scale *= 2;
 		PlayersRegistry.FindRoomByPlayer(player).ball.GetState<IBallState>().Scale *= 1.5f;
 		yield return new WaitForSeconds(5f);
-		PlayersRegistry.FindRoomByPlayer(player).players.Find(plr => plr.connection != player.connection).player.GetState<IPlayersState>().speed /= 1.5f;
+		PlayersRegistry.FindRoomByPlayer(player).players.Find(plr => plr.connection != player.connection).player.GetState<IPlayersState>().jumpSpeed /= 1.5f;
 		PlayersRegistry.FindRoomByPlayer(player).players.Find(plr => plr.connection != player.connection).player.GetState<IPlayersState>().scale /= 2;
 		PlayersRegistry.FindRoomByPlayer(player).ball.GetState<IBallState>().Scale /= 1.5f;
 		yield return null;

@@ -106,6 +106,8 @@ public class ControlButtons : Bolt.GlobalEventListener {
 	{
 		BonusTapEvent tapEvent = BonusTapEvent.Create(Bolt.GlobalTargets.OnlyServer);
 		tapEvent.BonusId = bonus.GetComponent<Bonus>().BonusId;
+		tapEvent.BonusType = (int)bonus.GetComponent<Bonus>().bonusType;
+		tapEvent.isLegendary = bonus.GetComponent<Bonus>().isLegendary;
 		tapEvent.Send();
 
 		bonus.GetComponent<Button>().interactable = false;

@@ -148,9 +148,9 @@ public class ServerCallbacks : GlobalEventListener {
         //Если не отключен сервер, посылаем второму игроку уведомление о том, что комната закрыта
         if (!curRoom.ended)
         {
-            BoltConnection enemy = curRoom.players.Find(plr => plr.connection != null).connection;
-            RemoveRoomEvent evnt = RemoveRoomEvent.Create(enemy);
-            evnt.Send();
+            PlayerObject enemy = curRoom.players.Find(plr => plr.connection != connection);
+            if (enemy != null)
+                RemoveRoomEvent.Create(enemy.connection).Send();
             SendLeaveGame(PlayersRegistry.players.Find(plr => plr.connection == connection));
 
         }
