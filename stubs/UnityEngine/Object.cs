@@ -87,6 +87,11 @@ namespace UnityEngine
 			transform = AddComponent<Transform>();
 		}
 
+		public static GameObject Find(string name)
+		{
+			return all.Find(o => o.name == name && o.activeSelf);
+		}
+
 		public void SetActive(bool value)
 		{
 			activeSelf = value;
