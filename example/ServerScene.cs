@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// The "Server" scene as the editor lays it out: its objects, their components and inspector values.
+/// The "Server" scene as the editor lays it out: its objects, their components and inspector values; as the scene does, it starts the Bolt server.
 /// </summary>
 public static class ServerScene
 {

@@ -22,7 +22,7 @@ public static class PlayersRegistry
 	public static void SearchRoom(BoltConnection connection, string gameToken)
 	{
 		PlayerObject player = FindPlayer(connection);
-		GameRoom room = rooms.Find(o => o.gameToken == gameToken && o.players.Count == 1 && !o.closed);
+		GameRoom room = rooms.Find(o => o.gameToken == gameToken && o.players.Count == 1);
 		player.isLeft = room == null;
 		if (room == null)
 		{

@@ -15,6 +15,7 @@ public class UIController : MonoBehaviour
 
 	public void Click()
 	{
-		onClick();
+		if (onClick != null)
+			onClick();
 	}
 }
