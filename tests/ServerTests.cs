@@ -124,6 +124,7 @@ public class ServerTests
 		GameObject errors = new GameObject("ErrorTest");
 		errors.AddComponent<Button>().onClick.AddListener(errors.AddComponent<ErrorTest>().OOR);
 		errors.GetComponent<Button>().onClick.Invoke();
+		Assert.StartsWith("IndexOutOfRangeException", Assert.Single(Game.exceptions));
 
 		Assert.True(ServerCallbacks.isWaitForReload && room.closed && room.ended);
 		BoltConnection late = Game.Connect("Late");
