@@ -55,7 +55,7 @@ public static class Program
 		return BoltNetwork.Connect(new PlayerProtocolToken { version = UIController.version, gameToken = "match-1", playerName = name, wears = "", bonuses = "", lang = "en" });
 	}
 
-	static void Ready(BoltConnection connection, string token)
+	public static void Ready(BoltConnection connection, string token)
 	{
 		PlayerReadyEvent ready = PlayerReadyEvent.Create(GlobalTargets.Server);
 		ready.token = token;
@@ -63,9 +63,9 @@ public static class Program
 		ready.Send();
 	}
 
-	static void Frames(float seconds)
+	public static void Frames(float seconds)
 	{
-		for (float time = 0f; time < seconds; time += 0.05f)
+		for (int i = 0; i < Math.Round(seconds / 0.05f); i++)
 			Host.Frame(0.05f);
 	}
 }

@@ -71,7 +71,7 @@ public class BonusTests
 		{
 			Tap(room.players[0], bonus.type, true);
 			Assert.Equal(bonus.type + " " + bonus.during, bonus.type + " " + bonus.read());
-			Game.Frames(bonus.seconds + 0.2f);
+			Program.Frames(bonus.seconds + 0.2f);
 			Assert.Equal(bonus.type + " " + bonus.after, bonus.type + " " + bonus.read());
 		}
 		Assert.Empty(Game.exceptions);
@@ -84,9 +84,9 @@ public class BonusTests
 		GameRoom room = Game.Match();
 		BonusController.SetDamagePlayer(room.players[1].connection);
 		Assert.Equal(0f, room.players[1].State().speed);
-		Game.Frames(3.9f);
+		Program.Frames(3.9f);
 		Assert.Equal(0f, room.players[1].State().speed);
-		Game.Frames(0.2f);
+		Program.Frames(0.2f);
 		Assert.Equal(6f, room.players[1].State().speed);
 	}
 }

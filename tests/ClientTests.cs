@@ -115,9 +115,9 @@ public class ClientTests
 		controls.bonuses.SetActive(false);
 		controls.ShowBonuses();
 		Assert.Equal(new[] { "ButtonPressed" }, controls.openBonusesAnim.triggers);
-		Game.Frames(0.45f);
+		Program.Frames(0.45f);
 		Assert.False(controls.bonuses.activeSelf);
-		Game.Frames(0.1f);
+		Program.Frames(0.1f);
 		Assert.True(controls.bonuses.activeSelf);
 
 		controls.bonuses.SetActive(false);
@@ -261,16 +261,16 @@ public class ClientTests
 		DestroyFX single = new GameObject("FX").AddComponent<DestroyFX>();
 		single.Single = true;
 		networked.LifeTime = single.LifeTime = 1f;
-		Game.Frames(0.95f);
+		Program.Frames(0.95f);
 		Assert.True(networked != null && single != null);
-		Game.Frames(0.1f);
+		Program.Frames(0.1f);
 		Assert.True(networked == null && single == null);
 
 		BoltLauncher.Shutdown();
 		BoltLauncher.StartClient();
 		DestroyFX remote = new GameObject("RemoteFX").AddComponent<DestroyFX>();
 		remote.gameObject.AddComponent<BoltEntity>();
-		Game.Frames(0.1f);
+		Program.Frames(0.1f);
 		Assert.True(remote != null);
 	}
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Backend;
-using Bolt;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -52,13 +51,6 @@ public static class Game
 		evnt.Send();
 	}
 
-	public static void Ready(BoltConnection connection, string token)
-	{
-		PlayerReadyEvent ready = PlayerReadyEvent.Create(GlobalTargets.Server);
-		ready.token = token;
-		Send(ready, connection);
-	}
-
 	/// <summary>
 	/// Two clients of one game token, both ready: the built room.
 	/// </summary>
@@ -66,16 +58,10 @@ public static class Game
 	{
 		BoltConnection alice = Connect("Alice", gameToken);
 		BoltConnection bob = Connect("Bob", gameToken);
-		Ready(alice, "token-alice");
-		Ready(bob, token2);
-		Frames(0.2f);
+		Program.Ready(alice, "token-alice");
+		Program.Ready(bob, token2);
+		Program.Frames(0.2f);
 		return PlayersRegistry.FindRoomByPlayer(PlayersRegistry.FindPlayer(alice));
-	}
-
-	public static void Frames(float seconds)
-	{
-		for (int i = 0; i < Math.Round(seconds / 0.05f); i++)
-			Host.Frame(0.05f);
 	}
 
 	public static IPlayersState State(this PlayerObject player)

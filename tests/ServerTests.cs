@@ -88,7 +88,7 @@ public class ServerTests
 		GameRoom room = Game.Match();
 		PlayerObject alice = room.players[0], bob = room.players[1];
 		alice.connection.Disconnect();
-		Game.Frames(0.1f);
+		Program.Frames(0.1f);
 
 		Assert.Empty(alice.connection.received);
 		Assert.IsType<RemoveRoomEvent>(Assert.Single(bob.connection.received));
@@ -129,7 +129,7 @@ public class ServerTests
 		Assert.True(ServerCallbacks.isWaitForReload && room.closed && room.ended);
 		BoltConnection late = Game.Connect("Late");
 		Assert.False(late.isConnected);
-		Game.Frames(0.5f);
+		Program.Frames(0.5f);
 		Assert.Empty(PlayersRegistry.players);
 		Assert.Empty(PlayersRegistry.rooms);
 		Assert.All(room.players, o => Assert.False(o.connection.isConnected));

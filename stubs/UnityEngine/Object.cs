@@ -218,7 +218,7 @@ namespace UnityEngine
 
 		internal void Step()
 		{
-			if (done || wait is Coroutine inner && !inner.done || wait is WWW www && !www.isDone || Time.time < until)
+			if (done || wait is Coroutine inner && !inner.done || Time.time < until)
 				return;
 			try
 			{
