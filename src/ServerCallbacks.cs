@@ -143,6 +143,8 @@ public class ServerCallbacks : GlobalEventListener {
     public override void Disconnected(Bolt.BoltConnection connection)
     {
         PlayerObject obj = PlayersRegistry.players.Find(o => o.connection == connection);
+        if (obj == null)
+            return;
         GameRoom curRoom = PlayersRegistry.FindRoomByPlayer(obj);
 
         //Если не отключен сервер, посылаем второму игроку уведомление о том, что комната закрыта

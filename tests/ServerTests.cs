@@ -34,6 +34,7 @@ public class ServerTests
 		Assert.Null(tokenless.ConnectToken);
 		Assert.False(old.isConnected || tokenless.isConnected);
 		Assert.Empty(PlayersRegistry.players);
+		Assert.Empty(Game.exceptions);
 	}
 
 	[Fact]
