@@ -274,7 +274,7 @@ public class ServerCallbacks : GlobalEventListener {
                 //Игнорим коллизии игроков из разных комнат
                 for (int j = 0; j < PlayersRegistry.rooms.Count; j++)
                 {
-                    if (PlayersRegistry.rooms[j] != room)
+                    if (PlayersRegistry.rooms[j] != room && PlayersRegistry.rooms[j].leftGate != null)
                     {
                         for (int k = 0; k < PlayersRegistry.rooms[j].players.Count; k++)
                         {                            
@@ -357,7 +357,7 @@ public class ServerCallbacks : GlobalEventListener {
                         Collider2D[] ballCols = room.leftGate.transform.GetComponentsInChildren<Collider2D>();
                         foreach (Collider2D col in ballCols)
                         {
-                            Physics2D.IgnoreCollision(col, PlayersRegistry.rooms[j].ball.GetComponent<Collider2D>());
+                            if (PlayersRegistry.rooms[j].ball != null) Physics2D.IgnoreCollision(col, PlayersRegistry.rooms[j].ball.GetComponent<Collider2D>());
                             foreach (PlayerObject neibourPlr in PlayersRegistry.rooms[j].players)
                             {
                                 foreach (GameObject playerColliders in neibourPlr.player.GetComponent<scr_playerController>().objWithColliders)
@@ -373,7 +373,7 @@ public class ServerCallbacks : GlobalEventListener {
                         ballCols = room.rightGate.transform.GetComponentsInChildren<Collider2D>();
                         foreach (Collider2D col in ballCols)
                         {
-                            Physics2D.IgnoreCollision(col, PlayersRegistry.rooms[j].ball.GetComponent<Collider2D>());
+                            if (PlayersRegistry.rooms[j].ball != null) Physics2D.IgnoreCollision(col, PlayersRegistry.rooms[j].ball.GetComponent<Collider2D>());
                             foreach (PlayerObject neibourPlr in PlayersRegistry.rooms[j].players)
                             {
                                 foreach (GameObject playerColliders in neibourPlr.player.GetComponent<scr_playerController>().objWithColliders)

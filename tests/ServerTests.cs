@@ -64,13 +64,18 @@ public class ServerTests
 		foreach (BoltEntity entity in new[] { room.ball, room.leftGate, room.rightGate, alice.player, bob.player })
 			Assert.Equal(2, entity.scope.Count);
 
+		Game.Connect("Dave", "match-3");
 		GameRoom second = Game.Match("match-2");
-		Collider2D player = second.players[0].player.GetComponent<Collider2D>();
+		Collider2D player = second.players[1].player.GetComponent<Collider2D>();
 		Assert.True(Physics2D.GetIgnoreCollision(player, alice.player.GetComponent<Collider2D>()));
 		Assert.True(Physics2D.GetIgnoreCollision(player, room.ball.GetComponent<Collider2D>()));
 		Assert.True(Physics2D.GetIgnoreCollision(player, room.leftGate.GetComponent<Collider2D>()));
 		Assert.True(Physics2D.GetIgnoreCollision(second.ball.GetComponent<Collider2D>(), room.ball.GetComponent<Collider2D>()));
 		Assert.False(Physics2D.GetIgnoreCollision(player, second.ball.GetComponent<Collider2D>()));
+
+		bob.connection.Disconnect();
+		GameRoom third = Game.Match("match-4");
+		Assert.True(Physics2D.GetIgnoreCollision(third.players[1].player.GetComponent<Collider2D>(), alice.player.GetComponent<Collider2D>()));
 	}
 
 	[Fact]

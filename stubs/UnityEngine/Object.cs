@@ -142,6 +142,13 @@ namespace UnityEngine
 		}
 	}
 
+	public class MissingReferenceException : Exception
+	{
+		public MissingReferenceException(string message) : base(message)
+		{
+		}
+	}
+
 	public class Component : Object
 	{
 		public GameObject gameObject;
@@ -158,6 +165,8 @@ namespace UnityEngine
 
 		public T GetComponent<T>()
 		{
+			if (!this)
+				throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
 			return gameObject.GetComponent<T>();
 		}
 
