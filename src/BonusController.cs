@@ -16,10 +16,6 @@ public class BonusController : Bolt.GlobalEventListener
 	/// The ball materials.
 	/// </summary>
 	public PhysicsMaterial2D[] ballMaterials;
-	/// <summary>
-	/// The last bonus type.
-	/// </summary>
-	private Bonus.BonusType lastType;
 
 	/// <summary>
 	/// The actions.
@@ -75,13 +71,21 @@ public class BonusController : Bolt.GlobalEventListener
 	}
 
 	/// <summary>
+	/// Unsubscribe from Bonus bonusUsed event.
+	/// </summary>
+	private void OnDestroy()
+	{
+		Bonus1.bonusUsed -= StartAction;
+	}
+
+	/// <summary>
 	/// Called by Bonus.
 	/// Start a coroutine, containing an action, wich bonus has effect.
 	/// </summary>
 	/// <param name="connection">Connection.</param>
 	private void StartAction(BoltConnection connection)
 	{
-		StartCoroutine(actions[lastType].Invoke(PlayersRegistry.players.Find(plr => plr.connection == connection)));
+		StartCoroutine(actions[PlayersRegistry.FindRoomByPlayer(PlayersRegistry.FindPlayer(connection)).lastBonusType].Invoke(PlayersRegistry.players.Find(plr => plr.connection == connection)));
 	}
 
 	/// <summary>
@@ -102,7 +106,7 @@ public class BonusController : Bolt.GlobalEventListener
 				BoltNetwork.Destroy(PlayersRegistry.FindRoomByPlayer(PlayersRegistry.FindPlayer(evnt.RaisedBy)).notUsedBonus.gameObject);
 			}
 
-			lastType = (Bonus.BonusType)evnt.BonusType;
+			PlayersRegistry.FindRoomByPlayer(PlayersRegistry.FindPlayer(evnt.RaisedBy)).lastBonusType = (Bonus.BonusType)evnt.BonusType;
 			BoltEntity bonus = BoltNetwork.Instantiate(BoltPrefabs.Bonus, new Vector3(UnityEngine.Random.Range(-5f, 5f), UnityEngine.Random.Range(-3f, 0f)), Quaternion.identity);
 			bonus.GetState<IBonusState>().id = evnt.BonusId;
 			bonus.GetState<IBonusState>().backgroundType = 0;

@@ -12,6 +12,7 @@ public class GameRoom
 	public BoltEntity leftGate;
 	public BoltEntity rightGate;
 	public Bonus1 notUsedBonus;
+	public Bonus.BonusType lastBonusType;
 	public bool ready;
 	public bool closed;
 	public bool ended;

@@ -28,6 +28,7 @@ public class BonusTests
 		Tap(alice, Type.LargePlayer, false, 5);
 		Assert.True(first == null && room.notUsedBonus.state.id == 5);
 		Assert.Equal("4,5,", alice.usingBonuses);
+		Tap(Game.Match("match-2").players[0], Type.SpeedIncrease, false, 6);
 		room.notUsedBonus.gameObject.SendMessage("OnTriggerEnter2D", bob.player.GetComponent<Collider2D>());
 		Assert.Equal(new[] { 1f, 2f }, new[] { alice.State().scale.y, bob.State().scale.y });
 		Assert.True(room.notUsedBonus == null);

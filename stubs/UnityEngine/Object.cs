@@ -59,12 +59,14 @@ namespace UnityEngine
 		{
 			if (obj is Component component && component)
 			{
+				Host.Call(component, "OnDestroy");
 				component.destroyed = true;
 				component.gameObject.components.Remove(component);
 			}
 			else if (obj is GameObject gameObject && gameObject)
 			{
 				GameObject.all.FindAll(o => o.transform.parent == gameObject.transform).ForEach(Destroy);
+				Array.ForEach(gameObject.components.ToArray(), c => Host.Call(c, "OnDestroy"));
 				gameObject.destroyed = true;
 				GameObject.all.Remove(gameObject);
 				gameObject.components.ForEach(c => c.destroyed = true);
