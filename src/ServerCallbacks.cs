@@ -65,6 +65,10 @@ public class ServerCallbacks : GlobalEventListener {
         Application.logMessageReceived += ErrorListener;
     }
 
+    void OnDestroy(){
+        Application.logMessageReceived -= ErrorListener;
+    }
+
     /// <summary>
     /// Receive all logs from Unity. To raise server restart if any conditions occupied
     /// </summary>
