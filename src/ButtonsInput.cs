@@ -92,7 +92,7 @@ public static class ButtonsInput
 
 	public static int GetBonus(int bonusId)
 	{
-		return bonusId;
+		return ButtonsInput.bonusId;
 	}
 
 	public static void SetKickBool(bool input)

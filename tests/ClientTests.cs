@@ -79,6 +79,8 @@ public class ClientTests
 		Assert.Equal(new object[] { 1, false, true, true }, new object[] { ButtonsInput.GetMoveValue(), ButtonsInput.GetJumpBool(), ButtonsInput.GetKickBool(), ButtonsInput.GetKickUpBool() });
 		controls.BlockJump(false);
 		Assert.True(ButtonsInput.GetJumpBool());
+		ButtonsInput.TapBonus(7);
+		Assert.Equal(7, ButtonsInput.GetBonus(0));
 
 		controls.ButtonSettings();
 		controls.Move(-1);
