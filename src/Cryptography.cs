@@ -10,9 +10,11 @@ public static class Cryptography
     public static void GenerateKey()
     {
         UnicodeEncoding ByteConverter = new UnicodeEncoding();
-        RSACryptoServiceProvider RSA = new RSACryptoServiceProvider(2048);
-        ORSAKeyInfo = RSA.ExportCspBlob(false);
-        PRSAKeyInfo = RSA.ExportCspBlob(true);
+        using (RSACryptoServiceProvider RSA = new RSACryptoServiceProvider(2048))
+        {
+            ORSAKeyInfo = RSA.ExportCspBlob(false);
+            PRSAKeyInfo = RSA.ExportCspBlob(true);
+        }
     }
 
     public static byte[] TryEncrypt(string data, bool DoOAEPPadding)
