@@ -9,7 +9,6 @@ public static class Cryptography
 
     public static void GenerateKey()
     {
-        UnicodeEncoding ByteConverter = new UnicodeEncoding();
         using (RSACryptoServiceProvider RSA = new RSACryptoServiceProvider(2048))
         {
             ORSAKeyInfo = RSA.ExportCspBlob(false);
@@ -21,14 +20,12 @@ public static class Cryptography
     {
         UnicodeEncoding ByteConverter = new UnicodeEncoding();
         byte[] DataToEncrypt = ByteConverter.GetBytes(data);
-        var encryptedData = Encrypt(DataToEncrypt, ORSAKeyInfo, DoOAEPPadding);
-        return encryptedData;
+        return Encrypt(DataToEncrypt, ORSAKeyInfo, DoOAEPPadding);
     }
 
     public static string TryDecrypt(byte[] data, bool DoOAEPPadding)
     {
-        var decryptedData = Decrypt(data, PRSAKeyInfo, DoOAEPPadding);
-        return decryptedData;
+        return Decrypt(data, PRSAKeyInfo, DoOAEPPadding);
     }
 
     static byte[] Encrypt(byte[] dataToEncrypt, byte[] RSAKey, bool DoOAEPPadding)
