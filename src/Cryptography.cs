@@ -4,15 +4,15 @@ using System.Text;
 
 public static class Cryptography
 {
-    private static byte[] PRSAKeyInfo;
-    private static byte[] ORSAKeyInfo;
+    private static byte[] privateRSAKeyInfo;
+    private static byte[] publicRSAKeyInfo;
 
     public static void GenerateKey()
     {
         using (RSACryptoServiceProvider RSA = new RSACryptoServiceProvider(2048))
         {
-            ORSAKeyInfo = RSA.ExportCspBlob(false);
-            PRSAKeyInfo = RSA.ExportCspBlob(true);
+            publicRSAKeyInfo = RSA.ExportCspBlob(false);
+            privateRSAKeyInfo = RSA.ExportCspBlob(true);
         }
     }
 
@@ -20,12 +20,12 @@ public static class Cryptography
     {
         UnicodeEncoding ByteConverter = new UnicodeEncoding();
         byte[] DataToEncrypt = ByteConverter.GetBytes(data);
-        return Encrypt(DataToEncrypt, ORSAKeyInfo, DoOAEPPadding);
+        return Encrypt(DataToEncrypt, publicRSAKeyInfo, DoOAEPPadding);
     }
 
     public static string TryDecrypt(byte[] data, bool DoOAEPPadding)
     {
-        return Decrypt(data, PRSAKeyInfo, DoOAEPPadding);
+        return Decrypt(data, privateRSAKeyInfo, DoOAEPPadding);
     }
 
     static byte[] Encrypt(byte[] dataToEncrypt, byte[] RSAKey, bool DoOAEPPadding)
