@@ -271,7 +271,7 @@ public class ServerCallbacks : GlobalEventListener {
                 room.players[i].player.GetState<IPlayersState>().color = Color.white;
                 room.players[i].player.GetState<IPlayersState>().freeze = false;
                 room.players[i].player.GetState<IPlayersState>().moveReverse = false;
-                room.players[i].player.GetComponent<scr_playerController>().PlayerOne = (room.players[i].isLeft ? true : false);
+                room.players[i].player.GetComponent<scr_playerController>().PlayerOne = room.players[i].isLeft;
                 room.players[i].player.SetScope(room.players[1].connection, true);
                 room.players[i].player.SetScope(room.players[0].connection, true);
 
@@ -358,8 +358,8 @@ public class ServerCallbacks : GlobalEventListener {
                                 Physics2D.IgnoreCollision(ball.GetComponent<Collider2D>(), col);
                             }
                         }
-                        Collider2D[] ballCols = room.leftGate.transform.GetComponentsInChildren<Collider2D>();
-                        foreach (Collider2D col in ballCols)
+                        Collider2D[] gateCols = room.leftGate.transform.GetComponentsInChildren<Collider2D>();
+                        foreach (Collider2D col in gateCols)
                         {
                             if (PlayersRegistry.rooms[j].ball != null) Physics2D.IgnoreCollision(col, PlayersRegistry.rooms[j].ball.GetComponent<Collider2D>());
                             foreach (PlayerObject neibourPlr in PlayersRegistry.rooms[j].players)
@@ -374,8 +374,8 @@ public class ServerCallbacks : GlobalEventListener {
                                 }
                             }
                         }
-                        ballCols = room.rightGate.transform.GetComponentsInChildren<Collider2D>();
-                        foreach (Collider2D col in ballCols)
+                        gateCols = room.rightGate.transform.GetComponentsInChildren<Collider2D>();
+                        foreach (Collider2D col in gateCols)
                         {
                             if (PlayersRegistry.rooms[j].ball != null) Physics2D.IgnoreCollision(col, PlayersRegistry.rooms[j].ball.GetComponent<Collider2D>());
                             foreach (PlayerObject neibourPlr in PlayersRegistry.rooms[j].players)
