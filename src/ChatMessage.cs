@@ -17,9 +17,9 @@ public class ChatMessage : MonoBehaviour {
 
     public void CloseAllInfo()
     {
-        foreach (GameObject E in UIC.chatHistory)
+        foreach (GameObject message in UIC.chatHistory)
         {
-            E.GetComponent<ChatMessage>().info.SetActive(false);
+            message.GetComponent<ChatMessage>().info.SetActive(false);
         }
     }
 
